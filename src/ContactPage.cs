@@ -325,7 +325,7 @@ namespace BrareLix
 
 			// Each Children.Add uses row++, so the order of these adds must match RowDefinitions.
 			// The seventh add (Comments, row 6) lands on the only Star row, so the editor takes
-			// the spare height; rows 0 to 7 are used and the ninth definition stays empty.
+			// the spare height; the attachment's file name takes the ninth row.
 			int col = 0, row =0;
 
 			Name.HorizontalOptions = LayoutOptions.FillAndExpand;
@@ -383,6 +383,7 @@ namespace BrareLix
 			};
 			imagePanel.HorizontalOptions = LayoutOptions.Start;
 			grid.Children.Add (imagePanel, col, row++);
+			grid.Children.Add (filename, col, row++);
 
 			var scroller = new ScrollView { 
 				Content = grid

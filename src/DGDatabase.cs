@@ -45,8 +45,8 @@ namespace BrareLix
             lock (locker)
             {
 
-                // Get seatched terms like entered
-                var searchedTerms = conn.Table<TermModel>().Where(term => term.Term.Contains(searchTerm)).ToList();
+                // Get seatched terms like entered, whatever their case (sqlite-net's Contains is case-sensitive)
+                var searchedTerms = conn.Table<TermModel>().Where(term => term.Term.ToLower().Contains(searchTerm.ToLower())).ToList();
 
                 // All term-item links are loaded into memory and joined with LINQ, not in SQL.
                 var termItem = conn.Table<TermItem>().Select(termitem => termitem).ToList();
@@ -62,8 +62,15 @@ namespace BrareLix
                     }).ToList();
 
                 // Links with ItemId 0 point to no item. Only links to real items are kept, keyed
-                // by term id, for resolving clarified terms.
-                var itemTerms = joinedData.Where(t => t.ItemId != 0).Select(t => new
+                // by term id, for resolving clarified terms. Every stored term's links count, as a
+                // clarified term need not match the searched text itself.
+                var itemTerms = termItem.Join(conn.Table<TermModel>().ToList(), ti => ti.termId, t => t.Id, (ti, t) => new
+                {
+                    Term = t.Term,
+                    TermId = ti.termId,
+                    ClarifyTermId = ti.clarifiedTermId,
+                    ItemId = ti.itemId
+                }).Where(t => t.ItemId != 0).Select(t => new
                 {
                     Term = t.Term,
                     TermId = t.TermId,
@@ -77,18 +84,17 @@ namespace BrareLix
                 foreach (var row in joinedData)
                 {
                     // A link with a clarified term is redirected to that term's first item link.
-                    // If that term has no item links, dataRow is null.
+                    // If that term has no item links, dataRow is null and the row adds no child.
                     var dataRow = row.ClarifyTermId == 0 ? row : itemTerms[row.ClarifyTermId].FirstOrDefault();
 
                     // The first row for a term creates a header model for the term itself. Every
                     // row, including the first, then adds a child entry.
-                    if (SearchModels.ContainsKey(row.TermId))
-                    {
-                        SearchModels[row.TermId].Add(new SearchModel(row.Term, dataRow.Term, dataRow.ItemId, dataRow.ClarifyTermId));
-                    }
-                    else
+                    if (!SearchModels.ContainsKey(row.TermId))
                     {
                         SearchModels.Add(row.TermId, new SearchModel(row.Term, row.Term, row.ItemId, row.ClarifyTermId));
+                    }
+                    if (dataRow != null)
+                    {
                         SearchModels[row.TermId].Add(new SearchModel(row.Term, dataRow.Term, dataRow.ItemId, dataRow.ClarifyTermId));
                     }
                 }

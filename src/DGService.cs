@@ -10,7 +10,7 @@ namespace BrareLix
 {
     public class DGService : IDangerousGoods
     {
-        private const string DGServiceBaseAddress = "https://dangerousgoods.example/dangerousgoodsservice/";
+        private static string DGServiceBaseAddress => Environment.GetEnvironmentVariable("DG_SERVICE_URL") ?? "https://dangerousgoods.example/dangerousgoodsservice/";
         private const string DGServiceAllAPIPath = "API/DangerousGoods?";
         private const string DGServiceContactCYNENIX = "API/DangerousGoods/ContactCYNENIX";
 

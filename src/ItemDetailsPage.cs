@@ -55,6 +55,11 @@ namespace BrareLix
                 innerlayout.Children.Add(restimage);
                 innerlayout.Children.Add(descriptionLabel);
 
+                // Tapping the row opens the restriction's own page.
+                var rowTap = new TapGestureRecognizer();
+                rowTap.Tapped += (sender, e) => Navigation.PushAsync(new RestrictionDetailsPage { BindingContext = new RestrictionViewModel(restriction) });
+                innerlayout.GestureRecognizers.Add(rowTap);
+
                 idsStacklayout.Children.Add(innerlayout);
 
 

@@ -1,0 +1,37 @@
+using System.Text.RegularExpressions;
+using Xamarin.Forms;
+
+namespace BrareLix.Behaviors
+{
+	/// <summary>IsValid tells whether the entry holds an email address, by ContactViewModel.Validate's pattern.</summary>
+	public class EmailValidatorBehavior : Behavior<Entry>
+	{
+		static readonly BindablePropertyKey IsValidPropertyKey =
+			BindableProperty.CreateReadOnly("IsValid", typeof(bool), typeof(EmailValidatorBehavior), false);
+
+		public static readonly BindableProperty IsValidProperty = IsValidPropertyKey.BindableProperty;
+
+		public bool IsValid
+		{
+			get { return (bool)GetValue(IsValidProperty); }
+			private set { SetValue(IsValidPropertyKey, value); }
+		}
+
+		protected override void OnAttachedTo(Entry bindable)
+		{
+			base.OnAttachedTo(bindable);
+			bindable.TextChanged += OnTextChanged;
+		}
+
+		protected override void OnDetachingFrom(Entry bindable)
+		{
+			bindable.TextChanged -= OnTextChanged;
+			base.OnDetachingFrom(bindable);
+		}
+
+		void OnTextChanged(object sender, TextChangedEventArgs e)
+		{
+			IsValid = Regex.IsMatch(e.NewTextValue ?? "", @"^[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,}$", RegexOptions.IgnoreCase);
+		}
+	}
+}
