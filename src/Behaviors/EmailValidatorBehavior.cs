@@ -4,7 +4,7 @@ using Xamarin.Forms;
 namespace BrareLix.Behaviors
 {
 	/// <summary>IsValid tells whether the entry holds an email address, by ContactViewModel.Validate's pattern.</summary>
-	public class EmailValidatorBehavior : Behavior<Entry>
+	public class EmailValidatorBehavior : TextChangedBehavior<Entry>
 	{
 		static readonly BindablePropertyKey IsValidPropertyKey =
 			BindableProperty.CreateReadOnly("IsValid", typeof(bool), typeof(EmailValidatorBehavior), false);
@@ -17,21 +17,9 @@ namespace BrareLix.Behaviors
 			private set { SetValue(IsValidPropertyKey, value); }
 		}
 
-		protected override void OnAttachedTo(Entry bindable)
+		protected override void OnTextChanged(Entry view, string text)
 		{
-			base.OnAttachedTo(bindable);
-			bindable.TextChanged += OnTextChanged;
-		}
-
-		protected override void OnDetachingFrom(Entry bindable)
-		{
-			bindable.TextChanged -= OnTextChanged;
-			base.OnDetachingFrom(bindable);
-		}
-
-		void OnTextChanged(object sender, TextChangedEventArgs e)
-		{
-			IsValid = Regex.IsMatch(e.NewTextValue ?? "", @"^[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,}$", RegexOptions.IgnoreCase);
+			IsValid = Regex.IsMatch(text ?? "", @"^[A-Z0-9._%+-]+@[A-Z0-9.-]+\.[A-Z]{2,}$", RegexOptions.IgnoreCase);
 		}
 	}
 }

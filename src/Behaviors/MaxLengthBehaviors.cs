@@ -3,26 +3,14 @@ using Xamarin.Forms;
 namespace BrareLix.Behaviors
 {
 	/// <summary>Cuts text longer than MaxLength back to it.</summary>
-	public class MaxLengthBehavior<T> : Behavior<T> where T : InputView
+	public class MaxLengthBehavior<T> : TextChangedBehavior<T> where T : InputView
 	{
 		public int MaxLength { get; set; }
 
-		protected override void OnAttachedTo(T bindable)
+		protected override void OnTextChanged(T view, string text)
 		{
-			base.OnAttachedTo(bindable);
-			bindable.TextChanged += OnTextChanged;
-		}
-
-		protected override void OnDetachingFrom(T bindable)
-		{
-			bindable.TextChanged -= OnTextChanged;
-			base.OnDetachingFrom(bindable);
-		}
-
-		void OnTextChanged(object sender, TextChangedEventArgs e)
-		{
-			if (e.NewTextValue != null && e.NewTextValue.Length > MaxLength)
-				((T)sender).Text = e.NewTextValue.Substring(0, MaxLength);
+			if (text != null && text.Length > MaxLength)
+				view.Text = text.Substring(0, MaxLength);
 		}
 	}
 
