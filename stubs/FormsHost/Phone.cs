@@ -154,6 +154,8 @@ public sealed class Phone
     {
         switch (command)
         {
+            case "":
+                return;
             case "quit":
                 HasQuit = true;
                 return;

@@ -72,7 +72,7 @@ public class SearchTests
     }
 
     [Fact]
-    public void SearchTermsResolveItemsAndClarifiedTermsAmongAllTerms()
+    public async Task SearchTermsResolveItemsAndClarifiedTermsAmongAllTerms()
     {
         new TestPhone();
         App.DBService.SyncDB(new DangerousGoods
@@ -89,7 +89,7 @@ public class SearchTests
             }
         });
 
-        var found = App.DBService.GetSearchTermsAsync("alpha").Result.ToDictionary(model => model.Term);
+        var found = (await App.DBService.GetSearchTermsAsync("alpha")).ToDictionary(model => model.Term);
 
         Assert.Equal(new[] { "Alpha", "Alpha dangling", "Alpha two" }, found.Keys.Order());
         Assert.Equal(1, Assert.Single(found["Alpha"]).DisplayItemId);
