@@ -19,7 +19,10 @@ public sealed class Phone
     public App App { get; private set; }
     public bool HasQuit { get; private set; }
 
-    /// <summary>The page on the screen: the side menu while it is open, else the detail's current page.</summary>
+    /// <summary>
+    /// The page on the screen: the side menu while it is open, else the detail's current page. The
+    /// pages on the way are shown, so marked platform-enabled: their alerts reach the phone.
+    /// </summary>
     public Page CurrentPage
     {
         get
