@@ -70,13 +70,7 @@ namespace BrareLix
                     TermId = ti.termId,
                     ClarifyTermId = ti.clarifiedTermId,
                     ItemId = ti.itemId
-                }).Where(t => t.ItemId != 0).Select(t => new
-                {
-                    Term = t.Term,
-                    TermId = t.TermId,
-                    ClarifyTermId = t.ClarifyTermId,
-                    ItemId = t.ItemId
-                }).ToLookup(m => m.TermId);
+                }).Where(t => t.ItemId != 0).ToLookup(m => m.TermId);
 
                 // Create distionary for the searchModel as it has ItemId and also clarified Terms with itemIds
                 var SearchModels = new Dictionary<int, SearchModel>();

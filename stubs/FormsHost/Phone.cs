@@ -56,6 +56,7 @@ public sealed class Phone
 
             phone.App = new App();
             phone.App.SendStart();
+            // Shown before it appears, so that its start-up alerts reach the phone.
             phone.Screen();
             phone.App.MainPage.SendAppearing();
         }, phone.Settled);
