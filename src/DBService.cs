@@ -18,20 +18,24 @@ namespace BrareLix
             // A null item list leaves the stored data untouched, and no completion event fires.
             if (dg.items != null)
             {
-                _db.DropTables();
-                _db.InsertTerms(dg.terms);
+                // One transaction for all the steps, so a failed insert keeps the old list.
+                _db.RunInTransaction(() =>
+                {
+                    _db.DropTables();
+                    _db.InsertTerms(dg.terms);
 
-                // Insert into items
-                _db.InsertItems(dg.items);
+                    // Insert into items
+                    _db.InsertItems(dg.items);
 
-                // Insert into term_item
-                _db.InsertTermItems(dg.termItems);
+                    // Insert into term_item
+                    _db.InsertTermItems(dg.termItems);
 
-                Update update = new Update();
+                    Update update = new Update();
 
-                // Only the date is stored, so the time part is always midnight.
-                update.lastUpdated = DateTime.Today;
-                _db.SetLastUpdate(update);
+                    // Only the date is stored, so the time part is always midnight.
+                    update.lastUpdated = DateTime.Today;
+                    _db.SetLastUpdate(update);
+                });
 
                 OnSyncCompleted?.Invoke(this, EventArgs.Empty);
             }

@@ -10,7 +10,7 @@ using System.Linq;
 namespace BrareLix
 {
 	/// <summary>
-	/// Local store for the goods list. Reads and inserts lock on one static object, so even
+	/// Local store for the goods list. Reads and writes lock on one static object, so even
 	/// separate instances are serialised.
 	/// </summary>
 	public class DGDatabase
@@ -128,13 +128,28 @@ namespace BrareLix
         /// </summary>
         public void DropTables()
         {
-            conn.DropTable<TermModel>();
-            conn.DropTable<Item>();
-            conn.DropTable<TermItem>();
+            lock (locker)
+            {
+                conn.DropTable<TermModel>();
+                conn.DropTable<Item>();
+                conn.DropTable<TermItem>();
 
-            conn.CreateTable<TermModel>();
-            conn.CreateTable<Item>();
-            conn.CreateTable<TermItem>();
+                conn.CreateTable<TermModel>();
+                conn.CreateTable<Item>();
+                conn.CreateTable<TermItem>();
+            }
+        }
+
+        /// <summary>
+        /// Runs the given steps in one transaction under the lock, so a failure in any of them
+        /// rolls all of them back.
+        /// </summary>
+        public void RunInTransaction(Action steps)
+        {
+            lock (locker)
+            {
+                conn.RunInTransaction(steps);
+            }
         }
 
         public Update GetLastUpdate() {
@@ -147,7 +162,10 @@ namespace BrareLix
             }
         }
         public void SetLastUpdate(Update update) {
-            conn.Insert(update);
+            lock (locker)
+            {
+                conn.Insert(update);
+            }
         }
 	}
 }
